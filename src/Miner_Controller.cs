@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void hasDied ();
-
 public class Miner_Controller : MonoBehaviour {
 	
 	public Transform torsoBone;

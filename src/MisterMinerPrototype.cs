@@ -380,7 +380,7 @@ public class MisterMinerPrototype : MonoBehaviour
             if (
             EnabledBlockList[currentBlockIndex - 101] &&
             EnabledBlockList[currentBlockIndex - 99] &&
-            EnabledBlockList[currentBlockIndex + 110] &&
+            EnabledBlockList[currentBlockIndex - 110] &&
             EnabledBlockList[currentBlockIndex - 90]
             )
             {

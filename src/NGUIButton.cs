@@ -1,6 +1,5 @@
 using UnityEngine;
 using _framework;
-using _framework.utilities.common;
 
 /// <summary>
 /// Forwards NGUI click and hover messages for this GameObject to ButtonManager.

@@ -7,14 +7,4 @@ public class PowerupDynamite : AbstractPowerup {
 		// Gives this powerup the dynamite type.
 		this.powerupType = POW.DYNAMITE;
 	}
-	
-	// Use this for initialization
-	void Start () {
-		
-	}
-	
-	// Update is called once per frame
-	void Update () {
-		
-	}	
 }

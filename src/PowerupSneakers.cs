@@ -7,14 +7,4 @@ public class PowerupSneakers : AbstractPowerup {
 		// Gives this powerup the sneakers type.
 		this.powerupType = POW.SNEAKERS;
 	}
-	
-	// Use this for initialization
-	void Start () {
-		
-	}
-	
-	// Update is called once per frame
-	void Update () {
-		
-	}
 }
