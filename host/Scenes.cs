@@ -150,7 +150,7 @@ namespace MisterMiner.Host
 			ui.TimeProgressBar = Obj("TimeProgressBar");
 			Add<UISlider>(ui.TimeProgressBar);
 			foreach (string name in new[] { "ScoreDisplay", "DepthDisplay", "RemainingDisplay", "GameOverLabel", "FinalScoreDisplay", "FinalScoreLabel", "FinalDepthLabel", "FinalDepthDisplay", "RestartLabel" })
-				Label(name, name == "GameOverLabel" ? "GAME OVER" : name == "RestartLabel" ? "CLICK TO RESTART" : "", Color.white);
+				Label(name, name == "GameOverLabel" ? "GAME OVER" : name == "RestartLabel" ? "CLICK TO RESTART" : name.EndsWith("Label") ? name.Substring(5, 5).ToUpper() : "", Color.white);
 			UILabel message = Label("message", "", Color.white);
 			Add<ColorCycleUILabel>(message.gameObject).ColorList = new[] { Color.white, new Color(1, 0.9f, 0), new Color(1, 0.5f, 0) };
 			for (int i = 0; i < 4; i++) Obj("health" + i);
@@ -172,6 +172,7 @@ namespace MisterMiner.Host
 				Add<ParticleEmitter>(Child(explosion, name));
 			Prefab(explosion);
 			mm.GridDepth = 2;
+			mm.cameraSwitchingAllowed = true;
 			mm.StandardBlock = block;
 			mm.ExplosionGameObject = explosion;
 			mm.White = new Material("white");
@@ -247,8 +248,9 @@ namespace MisterMiner.Host
 			creeperBody.radius = 0.3f;
 			BoxCollider creeperTrigger = Add<BoxCollider>(creeper);
 			creeperTrigger.isTrigger = true;
-			creeperTrigger.center = new Vector3(0, 0.4f, 0);
-			creeperTrigger.size = new Vector3(0.8f, 0.8f, 0.8f);
+			// Low, so that a miner flung by its touch comes back within its exploding distance.
+			creeperTrigger.center = new Vector3(0, 0.15f, 0);
+			creeperTrigger.size = new Vector3(0.6f, 0.3f, 0.6f);
 			Add<Animation>(creeper).AddClip(Clip(1), "walk");
 			Rendered(Child(Child(creeper, "armature"), "bodyRoot"), "creeper");
 			enemies.Creeper = Prefab(creeper);

@@ -146,12 +146,15 @@ namespace UnityEngine
 				c.Box(out min, out max);
 				float near = 0, far = float.MaxValue;
 				bool inside = true, miss = false;
+				// Boxes are half-open upward: a ray along a box's top face misses it, one along its
+				// bottom face hits it.
 				for (int a = 0; a < 3 && !miss; a++)
 				{
-					if (origin[a] < min[a] || origin[a] > max[a]) inside = false;
+					bool outside = origin[a] < min[a] || origin[a] >= max[a];
+					inside &= !outside;
 					if (Math.Abs(dir[a]) < 1e-8f)
 					{
-						miss = origin[a] < min[a] || origin[a] > max[a];
+						miss = outside;
 						continue;
 					}
 					float t1 = (min[a] - origin[a]) / dir[a], t2 = (max[a] - origin[a]) / dir[a];
