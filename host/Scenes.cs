@@ -1,7 +1,6 @@
 // The scenes, built in code in place of Unity's scene files: the objects under the names the game
 // looks up, with their inspector values, and blank placeholders for prefabs and art (materials,
 // silent clips, a short blank movie).
-using System;
 using UnityEngine;
 
 namespace MisterMiner.Host
