@@ -65,7 +65,7 @@ namespace UnityEngine
 				return;
 			}
 			foreach (GameObject go in objects.ToArray())
-				if (!go.keep && !Kept(go)) DestroyNow(go);
+				if (!Kept(go)) DestroyNow(go);
 			loadedScene = name;
 			awakeQueue = new List<Component>();
 			builder();
@@ -83,7 +83,7 @@ namespace UnityEngine
 
 		static bool Kept(GameObject go)
 		{
-			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			for (Transform t = go.transform; t != null; t = t.parent)
 				if (t.gameObject.keep) return true;
 			return false;
 		}

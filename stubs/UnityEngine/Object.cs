@@ -32,8 +32,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject copy = Engine.Copy((GameObject)original, position, rotation);
-			return copy;
+			return Engine.Copy((GameObject)original, position, rotation);
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
