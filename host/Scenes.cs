@@ -161,10 +161,11 @@ namespace MisterMiner.Host
 			ui.tutKey3 = Obj("tutKey3");
 
 			// The grid and its blocks.
-			GameObject block = Prefab(Obj("block"));
+			GameObject block = Obj("block");
 			block.layer = BM.LAYER_BLOCKS;
 			Add<BoxCollider>(block);
 			Rendered(Child(block, "Cube"), "block");
+			Prefab(block);
 			GameObject explosion = Obj("explosion");
 			Add<ExplosionControl>(explosion);
 			foreach (string name in new[] { "FireExplosion", "FireExplosionBlurred", "FireFlash", "FireSparksExplosion" })

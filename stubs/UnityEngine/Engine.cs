@@ -270,14 +270,14 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			Component component = obj as Component;
 			obj.destroyed = true;
-			if (go != null)
+			if ((object)go != null)
 			{
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
 				foreach (Component c in go.components) { c.destroyed = true; components.Remove(c); }
 				go.transform.parent = null;
 				objects.Remove(go);
 			}
-			else if (component != null)
+			else if ((object)component != null)
 			{
 				component.gameObject.components.Remove(component);
 				components.Remove(component);

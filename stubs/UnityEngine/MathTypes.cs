@@ -104,6 +104,8 @@ namespace UnityEngine
 				float ex = (float)Math.Asin(sinX);
 				float ey = Mathf.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
 				float ez = Mathf.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
+				// At a pitch of +-90 y and z turn about one axis: the whole turn goes to y.
+				if (Math.Abs(sinX) > 0.9999f) { ey = Mathf.Atan2(2 * (w * y - x * z), 1 - 2 * (y * y + z * z)); ez = 0; }
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
 		}
@@ -152,7 +154,11 @@ namespace UnityEngine
 				wa = Mathf.Sin((1 - t) * angle) / sin;
 				wb = Mathf.Sin(t * angle) / sin;
 			}
-			Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
+		}
+
+		internal static Quaternion Normalize(Quaternion q)
+		{
 			float n = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}

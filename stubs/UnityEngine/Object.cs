@@ -235,7 +235,7 @@ namespace UnityEngine
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			rotation = rotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+			rotation = Quaternion.Normalize(rotation * Quaternion.Euler(xAngle, yAngle, zAngle));
 		}
 	}
 }

@@ -223,13 +223,18 @@ namespace MisterMiner.Tests
 		}
 
 		[Fact]
-		public void TutorialButton_FadesOutAndLoadsTheTutorial()
+		public void TutorialButton_FadesOutToTheTutorialThenBackToTheMenuWhoseStartLoadsTheGame()
 		{
 			Load("MainMenu");
 			Run("frames 1", "point btnTutorial", "click", "frames 80");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Run("frames 12");
 			Assert.Equal("min3-tutorial", Application.loadedLevelName);
+			Run("frames 215");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Run("frames 1", "point btnStart", "click", "frames 95");
+			Assert.Equal("Min3", Application.loadedLevelName);
+			Assert.Equal("SCORE:  0", GameObject.Find("TxtScore").GetComponent<GUIText>().text);
 		}
 
 		[Fact]
