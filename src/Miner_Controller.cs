@@ -291,6 +291,10 @@ public class Miner_Controller : MonoBehaviour {
 			case CharacterStates.IDLE:
 				ActionIdle ();
 				break;    				
+				
+			case CharacterStates.FIRST_PERSON:
+				Miner_Motor.Instance.MoveVector = new Vector3 (0, Miner_Motor.Instance.MoveVector.y, 0);
+				break;
 			}
 		}
 	}

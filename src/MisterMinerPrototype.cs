@@ -300,7 +300,15 @@ public class MisterMinerPrototype : MonoBehaviour
 
                 VectorX.x = Mathf.Clamp(VectorX.x, 2, gridDims - 2);
 
-                Camera.mainCamera.transform.LookAt(new Vector3(Camera.mainCamera.transform.position.x, Player.transform.position.y, Player.transform.position.z < 2 ? 2 : Player.transform.position.z));
+                // Side-on (quarter turns 1 and 3) the camera keeps its own z and looks toward the player's x.
+                if (CameraGameAreaOffsetAngleFactor % 2 == 0)
+                {
+                    Camera.mainCamera.transform.LookAt(new Vector3(Camera.mainCamera.transform.position.x, Player.transform.position.y, Player.transform.position.z < 2 ? 2 : Player.transform.position.z));
+                }
+                else
+                {
+                    Camera.mainCamera.transform.LookAt(new Vector3(Player.transform.position.x, Player.transform.position.y, Camera.mainCamera.transform.position.z));
+                }
 
                 TargetCameraPosition = VectorX;
 
@@ -345,10 +353,7 @@ public class MisterMinerPrototype : MonoBehaviour
 
                 Camera.mainCamera.transform.position = Vector3.Lerp(Camera.mainCamera.transform.position, TargetCameraPosition, 1 * Time.deltaTime);
 
-                // This runs on every frame spent in OverheadStart, so several startGame calls and
-                // repeated "GO!" messages are queued until the state changes.
-                Invoke("startGame", 2);
-                UIAndScoreManager.Instance.displayMessage("GO!", 1);
+                if (!IsInvoking("startGame")) Invoke("startGame", 2);
                 break;
         }
     }
@@ -357,6 +362,7 @@ public class MisterMinerPrototype : MonoBehaviour
     {
         CurrentCameraState = CameraStates.PlayerFollow;
         onPlayerEnabledChanged(true);
+        UIAndScoreManager.Instance.displayMessage("GO!", 1);
     }
 
     public void MineBlock()
@@ -783,6 +789,7 @@ public class MisterMinerPrototype : MonoBehaviour
             range1.RemoveAt(i);
 
             int blockIndex = Blocks.IndexOf(curBlock);
+            if (blockIndex < 0) continue;
 
             EnabledBlockList[blockIndex] = false;
 
@@ -821,6 +828,7 @@ public class MisterMinerPrototype : MonoBehaviour
             range2.RemoveAt(i);
 
             int blockIndex = Blocks.IndexOf(curBlock);
+            if (blockIndex < 0) continue;
 
             int blockType = BlockBlockTypesDict[curBlock];
 
@@ -857,6 +865,7 @@ public class MisterMinerPrototype : MonoBehaviour
             range3.RemoveAt(i);
 
             int blockIndex = Blocks.IndexOf(curBlock);
+            if (blockIndex < 0) continue;
 
             EnabledBlockList[blockIndex] = false;
             int blockType = BlockBlockTypesDict[curBlock];

@@ -337,6 +337,11 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.owner == owner && i.method == method);
 		}
 
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return invokes.Exists(i => i.owner == owner && i.method == method);
+		}
+
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.ToArray())

@@ -70,9 +70,10 @@ namespace MisterMiner.Tests
 			Assert.Equal(8, UnityEngine.Object.FindObjectsOfType(typeof(BoxCollider)).Count(c => ((Component)c).tag == "walls"));
 			Assert.Equal(MisterMinerPrototype.CameraStates.OverheadStart, MisterMinerPrototype.CurrentCameraState);
 			Assert.True(CameraFade.Instance.alpha > 0.9f);
-			Assert.Equal("GO!", Text("message"));
+			Assert.Equal("GET READY", Text("message"));
 			Assert.False(Miner_Controller.Instance.isPlayerEnabled);
 			Run("frames 128");
+			Assert.Equal("GO!", Text("message"));
 			Assert.Equal(MisterMinerPrototype.CameraStates.PlayerFollow, MisterMinerPrototype.CurrentCameraState);
 			Assert.True(Miner_Controller.Instance.isPlayerEnabled);
 			Assert.Equal(0f, CameraFade.Instance.alpha);

@@ -238,6 +238,38 @@ namespace MisterMiner.Tests
 		}
 
 		[Fact]
+		public void FirstPerson_TheMinerStandsAndTurnsThenTheSideOnCameraLooksAlongTheGround()
+		{
+			StartGame();
+			Run("axis Horizontal -1", "frames 20", "down Space", "frames 1");
+			Vector3 start = Miner.transform.position;
+			Run("frames 60");
+			Assert.True((Miner.transform.position - start).magnitude < 0.2f);
+			Assert.NotEqual(270f, Miner.transform.eulerAngles.y, 0);
+			Run("axis Horizontal 0", "frames 30", "up Space", "frames 120");
+			Assert.Equal(3, MisterMinerPrototype.Instance.CameraGameAreaOffsetAngleFactor);
+			Assert.True(Camera.mainCamera.transform.eulerAngles.x < 60);
+			start = Miner.transform.position;
+			Run("axis Vertical 1", "frames 30");
+			Assert.True(Miner.transform.position.x < start.x - 0.5f);
+		}
+
+		[Fact]
+		public void Explosion_ABandSkipsABlockThatAnEarlierBandClearedFromAbove()
+		{
+			MisterMinerPrototype mm = StartGame();
+			mm.EnabledBlockList[44] = mm.EnabledBlockList[144] = false;
+			mm.UpdateDisplayList();
+			// From the miner down the hole, 145 of the second layer is in the first band and 45 above it in the second.
+			Miner.transform.position = new Vector3(4.5f, -1.5f, 4.5f);
+			mm.CreateExplosion(new Vector3(5.5f, -0.5f, 4.5f), 1.5f);
+			Run("frames 70");
+			Assert.False(mm.EnabledBlockList[45] || mm.EnabledBlockList[145]);
+			Assert.DoesNotContain("Exception", Log);
+			Assert.Equal("8", Text("RemainingDisplay"));
+		}
+
+		[Fact]
 		public void MiningBelow_ABackRowBlockOfTheSecondLayerUnderTheOpenCellBehindAbove()
 		{
 			MisterMinerPrototype mm = StartGame();
