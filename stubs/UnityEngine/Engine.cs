@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -284,12 +283,17 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StartRoutine(MonoBehaviour owner, IEnumerator body)
+		// method is the name that StartCoroutine(string) was given, else null.
+		internal static void StartRoutine(MonoBehaviour owner, IEnumerator body, string method)
 		{
-			Match name = Regex.Match(body.GetType().Name, "<(.+)>");
-			Routine r = new Routine { owner = owner, body = body, method = name.Success ? name.Groups[1].Value : "" };
+			Routine r = new Routine { owner = owner, body = body, method = method };
 			routines.Add(r);
 			Resume(r);
+		}
+
+		internal static void StartRoutine(MonoBehaviour owner, string method)
+		{
+			StartRoutine(owner, (IEnumerator)Find(owner.GetType(), method).Invoke(owner, null), method);
 		}
 
 		internal static void StopRoutines(MonoBehaviour owner, string method)

@@ -178,9 +178,11 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine); }
+		public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine, null); }
 
-		// Stops this behaviour's coroutines that run the named method.
+		public void StartCoroutine(string methodName) { Engine.StartRoutine(this, methodName); }
+
+		// Stops this behaviour's coroutines that StartCoroutine(string) started with that name, as in Unity.
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }

@@ -72,10 +72,12 @@ namespace UnityEngine
 		}
 
 		// Moves along x, z, then y, each axis stopping at the face of an active solid box collider.
+		// Each collider that stops it gets OnControllerColliderHit on this object afterwards.
 		public void Move(Vector3 motion)
 		{
 			const float skin = 1e-4f;
 			List<Collider> solids = Physics.Colliders(c => c is BoxCollider && !c.isTrigger && c.gameObject != gameObject);
+			List<Collider> hits = new List<Collider>();
 			bool grounded = false;
 			foreach (int axis in new[] { 0, 2, 1 })
 			{
@@ -83,6 +85,7 @@ namespace UnityEngine
 				if (d == 0) continue;
 				Vector3 min, max, bmin, bmax;
 				Box(out min, out max);
+				Collider stop = null;
 				foreach (Collider solid in solids)
 				{
 					solid.Box(out bmin, out bmax);
@@ -90,19 +93,33 @@ namespace UnityEngine
 					for (int other = 0; other < 3; other++)
 						if (other != axis && (min[other] >= bmax[other] - skin || max[other] <= bmin[other] + skin)) across = false;
 					if (!across) continue;
-					if (d > 0 && max[axis] <= bmin[axis] + skin && max[axis] + d > bmin[axis]) d = bmin[axis] - max[axis];
+					if (d > 0 && max[axis] <= bmin[axis] + skin && max[axis] + d > bmin[axis])
+					{
+						d = bmin[axis] - max[axis];
+						stop = solid;
+					}
 					if (d < 0 && min[axis] >= bmax[axis] - skin && min[axis] + d < bmax[axis])
 					{
 						d = bmax[axis] - min[axis];
 						grounded |= axis == 1;
+						stop = solid;
 					}
 				}
 				Vector3 p = transform.position;
 				p[axis] += d;
 				transform.position = p;
+				if (stop != null) hits.Add(stop);
 			}
 			isGrounded = grounded;
+			foreach (Collider hit in hits)
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = hit }, SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	public class ControllerColliderHit
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public struct RaycastHit
