@@ -87,7 +87,7 @@ namespace MisterMiner.Host
 				Add<NGUIButton>(credit);
 				UILabel label = Add<UILabel>(credit);
 				label.text = "@" + name;
-				label.color = new Color(0, 223, 255);
+				label.color = new Color(0, 223 / 255f, 1);
 			}
 			Add<GameResources>(Obj("GameResources"));
 		}

@@ -91,13 +91,13 @@ public class ButtonManager : MonoBehaviour {
 		{
 		case "fendario":
 			
-			btn.GetComponent<UILabel>().color = new Color(0,223,255);
+			btn.GetComponent<UILabel>().color = new Color(0,223/255f,1);
 			
 			break;
 			
 		case "lanbero":
 			
-			btn.GetComponent<UILabel>().color = new Color(0,223,255);
+			btn.GetComponent<UILabel>().color = new Color(0,223/255f,1);
 			
 			break;
 			

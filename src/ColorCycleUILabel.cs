@@ -41,7 +41,7 @@ public class ColorCycleUILabel : MonoBehaviour {
 		}
 		
 		TargetColor = ColorList [currentColorIndex];
-		StartCoroutine(transitionColor());
+		StartCoroutine("transitionColor");
 	}
 	
 	public bool CycleColors {

@@ -156,11 +156,12 @@ public class EnemyManager : MonoBehaviour
     }
 
     public void DestroyCreeper(AbstractEnemy creeper){
+        // Taken off the list first, so that the blocks its own blast breaks do not kill it again.
+        enemies.Remove(creeper);
         MisterMinerPrototype.Instance.CreateExplosion(creeper.transform.position, 2, true);
         creeper.onPlayerHit -= onPlayerHit;
         enemyPool.ReleaseElement(creeper.gameObject, true);
         EnemyCounter--;
-        enemies.Remove(creeper);
     }
     
     public void KillEnemy(AbstractEnemy enemy, int blockType){

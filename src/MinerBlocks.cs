@@ -194,10 +194,8 @@ public class MinerBlocks : MonoBehaviour
 		// The material is tested with Unity's object-to-bool check, so an unassigned pickup
 		// material spawns nothing. A blocktype that is not a key throws KeyNotFoundException.
 		if(Instance.BlockTypePickupDict[blocktype]){
-			// This is integer division before the conversion to float. For example, 10 pickups are
-			// spaced 36 degrees apart, and 7 give 51 degrees, not 51.43. A quantity of 0 throws
-			// DivideByZeroException.
-			float offset = 360 / quantity;
+			// For example, 10 pickups are spaced 36 degrees apart, and 7 give 51.43.
+			float offset = 360f / quantity;
 			for(int i=0; i<quantity; ++i){
 				AbstractPickup diamond = Instance.DiamondPool.GetElement();
 				diamond.resetPickup(pos, i*offset, 1f);

@@ -214,13 +214,17 @@ public class Miner_Controller : MonoBehaviour {
 			fillLight.light.intensity = Mathf.Lerp(fillLight.light.intensity, 0, 0.03f);
 		}
 		
+		if (currentCharacterState == CharacterStates.DEAD) {
+			return CharacterStates.DEAD;
+		}
+		
 		if (FirstPersonMode) {
 			newState = CharacterStates.FIRST_PERSON;
 			return newState;
 		}
 		
 		if (IsBeingFlung) {
-			newState = CharacterStates.FLUNG;
+			newState = currentCharacterState == CharacterStates.FLUNG_LAND ? CharacterStates.FLUNG_LAND : CharacterStates.FLUNG;
 			return newState;
 		}	
 		

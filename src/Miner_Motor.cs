@@ -30,7 +30,7 @@ public class Miner_Motor : MonoBehaviour
 		characterController = GetComponent<CharacterController> ();
 	}
 	
-	void onControllerColliderHit (Collision hit)
+	void OnControllerColliderHit (ControllerColliderHit hit)
 	{		
 		print ("collider hit " + hit.gameObject.name);
 	}

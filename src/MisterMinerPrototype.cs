@@ -384,9 +384,9 @@ public class MisterMinerPrototype : MonoBehaviour
         if (currentBlockLayer - currentLevel > 0)
         {
             if (
-            EnabledBlockList[currentBlockIndex - 101] &&
+            (currentBlockIndex < 101 || EnabledBlockList[currentBlockIndex - 101]) &&
             EnabledBlockList[currentBlockIndex - 99] &&
-            EnabledBlockList[currentBlockIndex - 110] &&
+            (currentBlockIndex < 110 || EnabledBlockList[currentBlockIndex - 110]) &&
             EnabledBlockList[currentBlockIndex - 90]
             )
             {
@@ -412,7 +412,7 @@ public class MisterMinerPrototype : MonoBehaviour
 
             onMineBlock(CurrentBlock.transform.position);
         }
-        if (BlockChecked == true)
+        if (BlockChecked == true && BlockChain.Count > 0)
         {
             // A block that was stepped onto extends the chain only if it is not already in it and
             // matches the type of the first block in the chain; anything else ends the combo
@@ -472,7 +472,10 @@ public class MisterMinerPrototype : MonoBehaviour
             {
                 isPerfect = false;
 
-                onBlockSeqDestroyed(BlockBlockTypesDict[CurrentBlock], i, blockThreshold - layerDestroyedCount[currentLevel]);
+                if (CurrentBlock)
+                {
+                    onBlockSeqDestroyed(BlockBlockTypesDict[CurrentBlock], i, blockThreshold - layerDestroyedCount[currentLevel]);
+                }
             }
             else
             {
@@ -588,6 +591,8 @@ public class MisterMinerPrototype : MonoBehaviour
                 GameObject curBlock = destroyQueue[i];
                 destroyQueue.RemoveAt(i);
 
+                // A block that an explosion has pooled meanwhile is skipped.
+                if (!curBlock.active) continue;
                 int blockIndex = Blocks.IndexOf(curBlock);
 
                 int blockType = BlockBlockTypesDict[curBlock];
@@ -752,15 +757,14 @@ public class MisterMinerPrototype : MonoBehaviour
         {
             if (tempBlocks[i].gameObject.tag == "blocks")
             {
-                // Distance is measured from the player, not from the blast centre, in steps of a
-                // third of the radius. Step 1 matches no case and is skipped, so those blocks
-                // survive; steps 3 and 4 lie beyond the sphere radius and are reached only when
-                // the player stands away from pos.
-                int j = Mathf.FloorToInt((tempBlocks[i].transform.position - Player.transform.position).magnitude / tempExplodeStepDistance);
+                // Distance is measured from the blast centre in steps of a third of the radius.
+                // Steps 3 and 4 are blocks that the sphere only touches, beyond the radius.
+                int j = Mathf.FloorToInt((tempBlocks[i].transform.position - pos).magnitude / tempExplodeStepDistance);
 
                 switch (j)
                 {
                     case 0:
+                    case 1:
                     case 2:
                         tempBlockRange1.Add(tempBlocks[i].transform.gameObject);
                         break;
@@ -788,8 +792,10 @@ public class MisterMinerPrototype : MonoBehaviour
             GameObject curBlock = range1[i];
             range1.RemoveAt(i);
 
+            // A block pooled since the blast, its cell cleared from below, is skipped, also once a
+            // new layer has taken it from the pool.
+            if (!curBlock.active) continue;
             int blockIndex = Blocks.IndexOf(curBlock);
-            if (blockIndex < 0) continue;
 
             EnabledBlockList[blockIndex] = false;
 
@@ -827,8 +833,8 @@ public class MisterMinerPrototype : MonoBehaviour
             GameObject curBlock = range2[i];
             range2.RemoveAt(i);
 
+            if (!curBlock.active) continue;
             int blockIndex = Blocks.IndexOf(curBlock);
-            if (blockIndex < 0) continue;
 
             int blockType = BlockBlockTypesDict[curBlock];
 
@@ -864,8 +870,8 @@ public class MisterMinerPrototype : MonoBehaviour
             GameObject curBlock = range3[i];
             range3.RemoveAt(i);
 
+            if (!curBlock.active) continue;
             int blockIndex = Blocks.IndexOf(curBlock);
-            if (blockIndex < 0) continue;
 
             EnabledBlockList[blockIndex] = false;
             int blockType = BlockBlockTypesDict[curBlock];
@@ -1063,7 +1069,7 @@ public class MisterMinerPrototype : MonoBehaviour
             // Deeper blocks are shown only if a neighbour above, left, right, in front or behind
             // is open, so buried blocks stay hidden. The i - 1 check can read the previous row or
             // layer at the edges.
-            if (i > GridWidth * GridHeight)
+            if (i >= GridWidth * GridHeight)
             {
                 if (
                         !EnabledBlockList[i - (GridWidth * GridHeight)]

@@ -27,7 +27,7 @@ namespace MisterMiner.Tests
 			Assert.Equal(Color.white, fendario.color);
 			Assert.Contains("OpenURL: https://twitter.com/fendario", Log);
 			Run("point btnStart");
-			Assert.Equal(new Color(0, 223, 255), fendario.color);
+			Assert.Equal(new Color(0, 223 / 255f, 1), fendario.color);
 			Run("click", "frames 85");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Run("frames 5");
@@ -186,14 +186,18 @@ namespace MisterMiner.Tests
 		public void Explosion_HurtsTheMinerAndBreaksBlocksInBands()
 		{
 			MisterMinerPrototype mm = StartGame();
-			mm.CreateExplosion(new Vector3(5.5f, 0, 5.5f), 1.5f, true);
+			// On top of block 55, beside the miner, which stands where 44, 45, 54 and 55 meet.
+			mm.CreateExplosion(new Vector3(5.5f, 0.5f, 5.5f), 1.5f, true);
 			Assert.Equal(2, Ui.health);
 			Assert.True(Miner_Controller.Instance.IsBeingFlung);
 			Assert.Equal(50, UnityEngine.Object.FindObjectsOfType(typeof(ParticleEmitter)).Sum(p => ((ParticleEmitter)p).particleCount));
-			// Bands are a third of the radius from the miner, which the hit has lifted by 0.25.
-			Assert.Equal(new[] { 44, 45, 54, 55 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
-			Run("frames 70");
-			Assert.Equal(new[] { 35, 44, 45, 46, 53, 54, 55, 56, 64, 65, 66 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			// Bands are thirds of the radius from the blast: the block and its four sides at once, the
+			// corners half a second later, then the blocks two away that the sphere only touches.
+			Assert.Equal(new[] { 45, 54, 55, 56, 65 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			Run("frames 31");
+			Assert.Equal(new[] { 44, 45, 46, 54, 55, 56, 64, 65, 66 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			Run("frames 40");
+			Assert.Equal(new[] { 35, 44, 45, 46, 53, 54, 55, 56, 57, 64, 65, 66, 75 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
 			Assert.Contains("audio: block-explode", Log);
 		}
 
@@ -207,6 +211,12 @@ namespace MisterMiner.Tests
 			Run("frames 90");
 			Assert.False(Miner_Controller.Instance.IsBeingFlung);
 			Assert.True(Miner_Motor.Instance.characterController.isGrounded);
+			// Hit in the air, the miner lands once: one dust cloud for each hit.
+			Run("down Z", "frames 10", "up Z");
+			mm.notifyPlayerHit(new Vector3(1, 0, 0));
+			Run("frames 120");
+			Assert.False(Miner_Controller.Instance.IsBeingFlung);
+			Assert.Equal(2, ActiveCount("dustCloud"));
 			Run("frames 2400");
 			Assert.Equal(0, Ui.health);
 			Assert.True(GameObject.Find("GameOverLabel").GetComponent<UILabel>().enabled);
@@ -256,7 +266,7 @@ namespace MisterMiner.Tests
 			Assert.Equal("LINES:  0", Ui.TxtLines.text);
 			Assert.Equal("HELLO", Text("message"));
 			Assert.False(GameObject.Find("message").GetComponent<ColorCycleUILabel>().CycleColors);
-			Assert.True(GameObject.Find("message").GetComponent<UILabel>().color.a < 0.8f);
+			Assert.InRange(GameObject.Find("message").GetComponent<UILabel>().color.a, 0.3f, 0.8f);
 		}
 
 		[Fact]
@@ -322,10 +332,12 @@ namespace MisterMiner.Tests
 			TerrainPatch.Patches = null;
 			Screen.lockCursor = false;
 			Load("TerrainDemo");
-			Run("frames 1", "down Escape", "frames 1");
+			Run("frames 1");
 			Assert.Equal(9, TerrainPatch.Patches.Count);
 			Assert.Equal(9, ActiveCount("Mesh"));
 			Assert.True(Screen.lockCursor);
+			Run("down Escape", "frames 1", "up Escape", "frames 1");
+			Assert.False(Screen.lockCursor);
 			TerrainPatch.Patches[0].Destroy();
 			Run("frames 1");
 			Assert.Equal(8, TerrainPatch.Patches.Count);

@@ -260,17 +260,34 @@ namespace MisterMiner.Tests
 			MisterMinerPrototype mm = StartGame();
 			mm.EnabledBlockList[44] = mm.EnabledBlockList[144] = false;
 			mm.UpdateDisplayList();
-			// From the miner down the hole, 145 of the second layer is in the first band and 45 above it in the second.
-			Miner.transform.position = new Vector3(4.5f, -1.5f, 4.5f);
-			mm.CreateExplosion(new Vector3(5.5f, -0.5f, 4.5f), 1.5f);
+			// From down the hole, 145 of the second layer is in the first band and 45 above it in the second.
+			// The first band shows 244 of the last layer, so a new layer takes pooled blocks, 45 among them.
+			mm.CreateExplosion(new Vector3(4.5f, -1.5f, 4.5f), 1.5f);
 			Run("frames 70");
-			Assert.False(mm.EnabledBlockList[45] || mm.EnabledBlockList[145]);
+			Assert.Equal(new[] { 33, 34, 35, 43, 44, 45, 53, 54, 55 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			Assert.False(mm.EnabledBlockList[145]);
 			Assert.DoesNotContain("Exception", Log);
-			Assert.Equal("8", Text("RemainingDisplay"));
+			Assert.Equal("7", Text("RemainingDisplay"));
 		}
 
 		[Fact]
-		public void MiningBelow_ABackRowBlockOfTheSecondLayerUnderTheOpenCellBehindAbove()
+		public void Chain_ABlockThatAnExplosionTookMeanwhileIsSkippedAndTheRestBreak()
+		{
+			MisterMinerPrototype mm = StartGame();
+			int type = mm.BlockBlockTypesDict[mm.Blocks[55]];
+			for (int i = 56; i <= 58; i++) mm.BlockBlockTypesDict[mm.Blocks[i]] = type;
+			StandOn(5, 5);
+			Run("down X", "frames 2", "axis Horizontal 1", "frames 92", "axis Horizontal 0", "frames 2", "up X", "frames 1");
+			// 58 breaks at once and the rest a quarter second apart; the small blast takes 57 first.
+			mm.CreateExplosion(new Vector3(7.5f, 0.5f, 5.5f), 0.6f);
+			Assert.Equal(new[] { 57, 58 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			Run("frames 60");
+			Assert.Equal(new[] { 55, 56, 57, 58 }, Enumerable.Range(0, 100).Where(i => !mm.EnabledBlockList[i]));
+			Assert.DoesNotContain("Exception", Log);
+		}
+
+		[Fact]
+		public void MiningBelow_SecondLayerBlocksOnTheBackAndFrontRowsOnceACellBesideTheHoleIsOpen()
 		{
 			MisterMinerPrototype mm = StartGame();
 			mm.EnabledBlockList[85] = mm.EnabledBlockList[95] = false;
@@ -280,6 +297,12 @@ namespace MisterMiner.Tests
 			Assert.Equal(-0.5f, Miner.transform.position.y, 3);
 			Run("down X", "frames 1", "up X", "frames 1", "down X", "frames 1", "up X", "frames 1", "down X", "frames 1", "up X", "frames 1");
 			Assert.False(mm.EnabledBlockList[195]);
+			// On the front row the cell in front of the hole is the ground around the grid.
+			mm.EnabledBlockList[5] = mm.EnabledBlockList[15] = false;
+			mm.UpdateDisplayList();
+			Miner.transform.position = new Vector3(5.5f, 0.6f, 0.5f);
+			Run("frames 60", "down X", "frames 1", "up X", "frames 1", "down X", "frames 1", "up X", "frames 1", "down X", "frames 1", "up X", "frames 1");
+			Assert.False(mm.EnabledBlockList[105]);
 			Assert.DoesNotContain("Error", Log);
 		}
 	}

@@ -9,6 +9,7 @@ namespace _framework.features {
 		public static void HandleMouseCursorLocking() {
 			if (Input.GetKeyDown("escape")) {
 				Screen.lockCursor = false;
+				WasLocked = true;
 			}
 
 			if (!Screen.lockCursor && !WasLocked) {

@@ -43,7 +43,7 @@ namespace _framework.games.objects
 			}
 
 			// Keeps the unscaled grid coordinates. Position below converts them to world units.
-			this.Offset = new Vector2(pos.x, pos.y);
+			this.Offset = new Vector2(pos.x, pos.z);
 
 			// Must run before the mesh object is placed, because the setter scales x and z into
 			// world units.
@@ -75,7 +75,7 @@ namespace _framework.games.objects
 		/// </summary>
 		public UnityEngine.Vector3 Position {get{return this.position;} set{this.position = new Vector3(value.x*(Size-1)*Spacing, value.y, value.z*(Size-1)*Spacing);}}
 		
-		public static float PatchSize {get{return Size * Spacing;}}
+		public static float PatchSize {get{return (Size - 1) * Spacing;}}
 		
 		private void CreateGrid()
 		{
@@ -242,6 +242,7 @@ namespace _framework.games.objects
 			UnityEngine.Object.Destroy( this.meshFilter.mesh);
 			UnityEngine.Object.Destroy(this.meshCollider.sharedMesh);
 			UnityEngine.Object.Destroy(this.mesh);
+			UnityEngine.Object.Destroy(this.meshObject.renderer.material);
 			UnityEngine.Object.Destroy(this.meshCollider);
 			UnityEngine.Object.Destroy(this.meshFilter);
 			UnityEngine.Object.Destroy( this.meshObject);
